@@ -1,0 +1,12 @@
+namespace Boomlagoon.JSON
+{
+    public enum JSONValueType
+    {
+        String = 0,
+        Number,
+        Object,
+        Array,
+        Boolean,
+        Null,
+    }
+}
