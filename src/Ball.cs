@@ -1,13 +1,6 @@
 using System;
 using UnityEngine;
 
-public enum BallState
-{
-    ATTACHING,
-    FLYING,
-    DROPING
-}
-
 public class Ball : MonoBehaviour
 {
  
