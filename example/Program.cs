@@ -19,7 +19,10 @@ public static class Program
         UnityHost.Run(1f);
         string line;
         while (!UnityHost.QuitRequested && (line = Console.ReadLine()) != null)
-            Console.WriteLine(Command(line.Trim()));
+        {
+            var output = Command(line.Trim());
+            if (output != "") Console.WriteLine(output);
+        }
     }
 
     public static string Command(string line)

@@ -57,6 +57,16 @@ namespace UnityEngine
 
         internal static void Reset() { ignored.Clear(); contacts.Clear(); }
 
+        // A collider as this step sees it: its body, centre and extent.
+        struct Shape
+        {
+            public Collider2D collider;
+            public Rigidbody2D body;
+            public Vector2 center, half;
+            public float radius;
+            public bool dynamic => body != null && body.dynamic;
+        }
+
         internal static void Step(float dt)
         {
             var live = UnityHost.objects.Where(o => o.activeInHierarchy).ToList();
@@ -66,21 +76,22 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 rb.transform.rotation.eulerAngles.z += rb.angularVelocity * dt;
             }
-            var colliders = live.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var shapes = live.SelectMany(o => o.components.OfType<Collider2D>()).Where(c => c.enabled).Select(c => MakeShape(c)).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             var entered = new List<(Collider2D, Collider2D, bool)>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+            for (int i = 0; i < shapes.Length; i++)
+                for (int j = i + 1; j < shapes.Length; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || ignored.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
-                    Rigidbody2D ra = a.body, rb = b.body;
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    if (trigger ? ra == null && rb == null : !(ra != null && ra.dynamic || rb != null && rb.dynamic)) continue;
+                    ref var a = ref shapes[i];
+                    ref var b = ref shapes[j];
+                    if (Math.Abs(a.center.x - b.center.x) > a.half.x + b.half.x + 0.01f || Math.Abs(a.center.y - b.center.y) > a.half.y + b.half.y + 0.01f) continue;
+                    if (a.collider.gameObject == b.collider.gameObject || ignored.Contains((a.collider.gameObject.layer, b.collider.gameObject.layer))) continue;
+                    bool trigger = a.collider.isTrigger || b.collider.isTrigger;
+                    if (trigger ? a.body == null && b.body == null : !(a.dynamic || b.dynamic)) continue;
                     if (!Overlap(a, b, out var normal, out var depth)) continue;
-                    now.Add((a, b));
-                    if (!trigger) Bounce(ra, rb, normal, depth);
-                    if (!contacts.Contains((a, b))) entered.Add((a, b, trigger));
+                    now.Add((a.collider, b.collider));
+                    if (!trigger) Bounce(a.dynamic ? a.body : null, b.dynamic ? b.body : null, normal, depth);
+                    if (!contacts.Contains((a.collider, b.collider))) entered.Add((a.collider, b.collider, trigger));
                 }
             contacts = now;
             foreach (var (a, b, trigger) in entered)
@@ -88,6 +99,19 @@ namespace UnityEngine
                 Send(a, b, trigger);
                 Send(b, a, trigger);
             }
+        }
+
+        static Shape MakeShape(Collider2D c)
+        {
+            var s = c.transform.lossyScale;
+            var shape = new Shape { collider = c, body = c.body, center = c.transform.position };
+            if (c is CircleCollider2D circle)
+            {
+                shape.radius = circle.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
+                shape.half = new Vector2(shape.radius, shape.radius);
+            }
+            else shape.half = new Vector2(Math.Abs(((BoxCollider2D)c).size.x * s.x) / 2, Math.Abs(((BoxCollider2D)c).size.y * s.y) / 2);
+            return shape;
         }
 
         static void Send(Collider2D self, Collider2D other, bool trigger)
@@ -100,50 +124,48 @@ namespace UnityEngine
         // Elastic bounce of the dynamic side(s) along the normal (which points from b to a), after pushing them apart.
         static void Bounce(Rigidbody2D ra, Rigidbody2D rb, Vector2 n, float depth)
         {
-            bool da = ra != null && ra.dynamic, db = rb != null && rb.dynamic;
-            float share = da && db ? 0.5f : 1f;
+            float share = ra != null && rb != null ? 0.5f : 1f;
             if (depth > 0)
             {
-                if (da) ra.transform.position += (Vector3)(n * depth * share);
-                if (db) rb.transform.position -= (Vector3)(n * depth * share);
+                if (ra != null) ra.transform.position += (Vector3)(n * depth * share);
+                if (rb != null) rb.transform.position -= (Vector3)(n * depth * share);
             }
-            float approach = Vector2.Dot((da ? ra.velocity : Vector2.zero) - (db ? rb.velocity : Vector2.zero), n);
+            float approach = Vector2.Dot((ra != null ? ra.velocity : Vector2.zero) - (rb != null ? rb.velocity : Vector2.zero), n);
             if (approach >= 0) return;
-            if (da) ra.velocity -= n * approach * (2 * share);
-            if (db) rb.velocity += n * approach * (2 * share);
+            if (ra != null) ra.velocity -= n * approach * (2 * share);
+            if (rb != null) rb.velocity += n * approach * (2 * share);
         }
 
-        static bool Overlap(Collider2D a, Collider2D b, out Vector2 normal, out float depth)
+        static bool Overlap(in Shape a, in Shape b, out Vector2 normal, out float depth)
         {
-            if (a is BoxCollider2D && b is CircleCollider2D)
+            bool circleA = a.collider is CircleCollider2D, circleB = b.collider is CircleCollider2D;
+            if (!circleA && circleB)
             {
                 bool hit = Overlap(b, a, out normal, out depth);
                 normal = -normal;
                 return hit;
             }
-            Vector2 pa = a.transform.position, pb = b.transform.position;
             normal = new Vector2(0, 1);
-            if (a is CircleCollider2D ca && b is CircleCollider2D cb)
+            if (circleA && circleB)
             {
-                var d = pa - pb;
-                depth = Radius(ca) + Radius(cb) - d.magnitude;
+                var d = a.center - b.center;
+                depth = a.radius + b.radius - d.magnitude;
                 if (d.magnitude > 1e-5f) normal = d.normalized;
                 return depth >= -1e-3f;
             }
-            var hb = HalfSize(b);
-            if (a is CircleCollider2D circle)
+            if (circleA)
             {
-                var closest = new Vector2(Math.Clamp(pa.x, pb.x - hb.x, pb.x + hb.x), Math.Clamp(pa.y, pb.y - hb.y, pb.y + hb.y));
-                var d = pa - closest;
+                var closest = new Vector2(Math.Clamp(a.center.x, b.center.x - b.half.x, b.center.x + b.half.x), Math.Clamp(a.center.y, b.center.y - b.half.y, b.center.y + b.half.y));
+                var d = a.center - closest;
                 if (d.magnitude > 1e-5f)
                 {
                     normal = d.normalized;
-                    depth = Radius(circle) - d.magnitude;
+                    depth = a.radius - d.magnitude;
                     return depth >= -1e-3f;
                 }
-                return BoxOverlap(pa, Vector2.zero, pb, hb, out normal, out depth, Radius(circle));
+                return BoxOverlap(a.center, Vector2.zero, b.center, b.half, out normal, out depth, a.radius);
             }
-            return BoxOverlap(pa, HalfSize(a), pb, hb, out normal, out depth, 0);
+            return BoxOverlap(a.center, a.half, b.center, b.half, out normal, out depth, 0);
         }
 
         static bool BoxOverlap(Vector2 pa, Vector2 ha, Vector2 pb, Vector2 hb, out Vector2 normal, out float depth, float extra)
@@ -153,19 +175,6 @@ namespace UnityEngine
             normal = ox < oy ? new Vector2(d.x < 0 ? -1 : 1, 0) : new Vector2(0, d.y < 0 ? -1 : 1);
             depth = Math.Min(ox, oy);
             return ox >= -1e-3f && oy >= -1e-3f;
-        }
-
-        static float Radius(CircleCollider2D c)
-        {
-            var s = c.transform.lossyScale;
-            return c.radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-        }
-
-        static Vector2 HalfSize(Collider2D c)
-        {
-            var s = c.transform.lossyScale;
-            var size = ((BoxCollider2D)c).size;
-            return new Vector2(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2);
         }
     }
 }
