@@ -42,11 +42,11 @@ public static class Play
         UnityHost.Run(2f);
     }
 
-    // Holds the flying ball still where nothing reaches it, so that the round lasts.
+    // Holds the flying ball still by the wall, so that the round lasts.
     public static void Park(Ball ball)
     {
         ball.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-        ball.myTransform.position = new Vector2(0f, 8f);
+        ball.myTransform.position = new Vector2(5.6f, 10f);
     }
 
     // Sends the flying ball straight up into the target from just below it.
