@@ -48,8 +48,10 @@ public static class Program
         foreach (var target in new MonoBehaviour[] { UIManager.Instance, ADManager.Instance })
         {
             var m = target.GetType().GetMethod(method);
-            if (m == null || m.GetParameters().Length != (arg == null ? 0 : 1)) continue;
-            m.Invoke(target, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType) });
+            var parameters = m?.GetParameters();
+            if (m == null || parameters.Length != (arg == null ? 0 : 1)) continue;
+            try { m.Invoke(target, arg == null ? null : new[] { Convert.ChangeType(arg, parameters[0].ParameterType) }); }
+            catch (Exception e) when (e is FormatException || e is InvalidCastException) { return "not an argument of " + method + ": " + arg; }
             return "";
         }
         return "no button calls " + method;

@@ -13,7 +13,7 @@ public class IronSourceBannerSize
     public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize();
 }
 
-public enum IronSourceBannerPosition { TOP, BOTTOM }
+public enum IronSourceBannerPosition { BOTTOM }
 
 public static class IronSourceEvents
 {

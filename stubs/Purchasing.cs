@@ -9,10 +9,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public static class GooglePlay { public const string Name = "GooglePlay"; }
     public static class AppleAppStore { public const string Name = "AppleAppStore"; }
@@ -41,7 +41,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -57,10 +56,7 @@ namespace UnityEngine.Purchasing
         public Product WithID(string id) => all.FirstOrDefault(p => p.definition.id == id);
     }
 
-    public class PurchaseEventArgs
-    {
-        public Product purchasedProduct { get; internal set; }
-    }
+    public class PurchaseEventArgs { }
 
     public class IDs : IEnumerable
     {
@@ -81,7 +77,7 @@ namespace UnityEngine.Purchasing
         public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) => new ConfigurationBuilder();
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition { id = id, type = type });
+            products.Add(new ProductDefinition { id = id });
             return this;
         }
         public T Configure<T>() where T : IStoreConfiguration => (T)(object)new GooglePlayConfiguration();
@@ -116,7 +112,7 @@ namespace UnityEngine.Purchasing
                 {
                     if (!pays) { Debug.Log("Store: purchase of " + product.definition.id + " declined"); listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                     product.hasReceipt = true;
-                    listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+                    listener.ProcessPurchase(new PurchaseEventArgs());
                 });
             }
         }

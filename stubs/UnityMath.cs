@@ -70,7 +70,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
         public static float Min(float a, float b) => Math.Min(a, b);
         public static float Round(float f) => (float)Math.Round(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
