@@ -28,6 +28,7 @@ public class RoundTests
         Assert.True(Flying.GetComponent<Rigidbody2D>().velocity.y > 0);
         UnityHost.Run(6f);
         Assert.False(UI.TutorialImage.gameObject.activeInHierarchy);
+        Assert.True(DataManager.DidTutorial);
         Launch(keepPrefs: true);
         UI.StartGame();
         Assert.False(UI.TutorialImage.gameObject.activeInHierarchy);
@@ -58,6 +59,10 @@ public class RoundTests
         row[5].myBallType = row[6].myBallType = BallType.TYPE_1;
         Flying.myBallType = BallType.TYPE_1;
         var ball = Flying;
+        ball.myTransform.position = Paddle.position + new Vector3(0f, 1f, 0f);
+        ball.GetComponent<Rigidbody2D>().velocity = new Vector2(9f, -12f);
+        UnityHost.Run(0.1f);
+        Assert.Contains(Mathf.Round(ball.GetComponent<Rigidbody2D>().velocity.x * 10), new[] { 0f, -106f });
         Shoot(ball, row[4]);
         Assert.Equal(BallState.FLYING, ball.myBallState);
         Assert.Equal(BallState.ATTACHING, row[4].myBallState);
@@ -85,12 +90,12 @@ public class RoundTests
         Assert.InRange(float.Parse(UI.INGAME_BUFF_GROW_PROGRESS_TEXT.text), 1.5f, 2.6f);
         UnityHost.Run(3f);
         Assert.Equal(1f, Paddle.localScale.x, 1);
-        int hanging = Hanging.Count;
+        var target = Hanging.Where(b => Mathf.Round(b.myTransform.position.x * 1.2f) == 0).OrderBy(b => b.targetYOffset).First();
         Catch(Stage.itemBallObjects[2]);
         Assert.NotEmpty(Active("PlayerMissile"));
         Assert.NotEqual("0.0", UI.INGAME_BUFF_SHOOT_PROGRESS_TEXT.text);
         UnityHost.Run(0.5f);
-        Assert.True(Hanging.Count < hanging);
+        Assert.Equal(BallState.DROPING, target.myBallState);
         Assert.NotEmpty(Active("HitParticle"));
     }
 
