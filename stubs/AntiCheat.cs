@@ -9,9 +9,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
     {
         static readonly int cryptoKey = new System.Random().Next(1, int.MaxValue);
         int hidden;
+        bool set;
 
-        public static implicit operator ObscuredInt(int value) => new ObscuredInt { hidden = value ^ cryptoKey };
-        public static implicit operator int(ObscuredInt value) => value.hidden ^ cryptoKey;
+        public static implicit operator ObscuredInt(int value) => new ObscuredInt { hidden = value ^ cryptoKey, set = true };
+        public static implicit operator int(ObscuredInt value) => value.set ? value.hidden ^ cryptoKey : 0;
         public static ObscuredInt operator ++(ObscuredInt value) => (int)value + 1;
         public override string ToString() => ((int)this).ToString();
     }
