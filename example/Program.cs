@@ -3,9 +3,11 @@
 //   press METHOD [ARG]   tap a button: calls that public method on UIManager or ADManager
 //   drag DX              touch, slide DX world units sideways and let go
 //   key escape           the back key
+//   pause, resume        the app goes to the background and comes back
 //   wait S               let S seconds pass
-//   show                 print the screen
+//   show                 print the screen, the effects, the sea and the sounds heard since the last show
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -37,6 +39,8 @@ public static class Program
                 UnityHost.PressKey(KeyCode.Escape);
                 UnityHost.Frame();
                 return "";
+            case "pause": UnityHost.Pause(true); return "";
+            case "resume": UnityHost.Pause(false); return "";
             case "wait" when words.Length > 1 && float.TryParse(words[1], out var seconds): UnityHost.Run(seconds); return "";
             case "show": return Show();
             default: return "unknown command: " + line;
@@ -86,11 +90,25 @@ public static class Program
         foreach (var state in new[] { BallState.FLYING, BallState.DROPING })
             if (balls.Any(b => b.myBallState == state))
                 s.AppendLine((state == BallState.FLYING ? "flying" : "falling") + " " + string.Join(" ", balls.Where(b => b.myBallState == state).Select(b => Letter(b.myBallType) + "" + (Vector2)b.myTransform.position)));
+        var effects = UnityHost.Objects.Where(o => o.activeInHierarchy && effectNames.ContainsKey(o.name)).Select(o => effectNames[o.name] + (Vector2)o.transform.position).ToList();
+        if (effects.Count > 0) s.AppendLine("effects: " + string.Join(" ", effects));
+        var sea = UnityHost.Objects.First(o => o.name == "Sea").GetComponent<SeaObjectManager>();
+        s.AppendLine($"sea front x {sea.transformsFront.transform.position.x:F2} back x {sea.transformsBack.transform.position.x:F2}");
+        // the clips heard since the last show, and the ticking while it plays unmuted
+        var sources = UnityHost.Objects.Select(o => o.GetComponent<AudioSource>()).Where(a => a != null).ToList();
+        var sounds = sources.SelectMany(a => a.played).Select(c => c.name).Distinct().ToList();
+        sources.ForEach(a => a.played.Clear());
+        if (SoundManager.Instance.tictokSource.isPlaying && !SoundManager.Instance.tictokSource.mute) sounds.Add("ticking");
+        if (sounds.Count > 0) s.AppendLine("sounds: " + string.Join(" ", sounds));
         return s.ToString().TrimEnd();
     }
 
+    static readonly Dictionary<string, string> effectNames = new() { ["PlayerMissile"] = "missile", ["HitParticle"] = "hit", ["CutLine"] = "beam" };
+
     // A character per ball type: R rainbow, 1..7 colours, G grow, C cutter, S shoot.
     public static char Letter(BallType type) => "R1234567GCS"[(int)type];
+
+    static string ColorName(Color c) => c == Color.yellow ? "yellow" : c == Color.red ? "red" : $"RGBA({c.r:F2}, {c.g:F2}, {c.b:F2}, {c.a:F2})";
 
     static void ShowUI(Transform t, StringBuilder s, string indent)
     {
@@ -100,7 +118,7 @@ public static class Program
             if (graphic != null && (!graphic.enabled || graphic.color.a == 0)) continue;
             var text = child.GetComponent<Text>();
             var image = child.GetComponent<Image>();
-            s.AppendLine(indent + child.name + (text != null ? $" \"{text.text}\"" : "") + (image?.sprite != null ? $" [{image.sprite.name}]" : ""));
+            s.AppendLine(indent + child.name + (text != null ? $" \"{text.text}\"" + (text.color != Color.white ? " " + ColorName(text.color) : "") : "") + (image?.sprite != null ? $" [{image.sprite.name}]" : ""));
             ShowUI(child, s, indent + "  ");
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the IronSource ads SDK: logs each call that shows or hides an ad; an interstitial is ready once
+// Stand-in for the IronSource ads SDK: logs each call that shows or hides an ad, and the app's pause; an interstitial is ready once
 // loaded, and showing it raises the opened and closed events.
 using System;
 using UnityEngine;
@@ -32,7 +32,7 @@ public class IronSource
     public void shouldTrackNetworkState(bool track) { }
     public void validateIntegration() { }
     public void setAdaptersDebug(bool enabled) { }
-    public void onApplicationPause(bool isPaused) { }
+    public void onApplicationPause(bool isPaused) => Debug.Log("IronSource: app " + (isPaused ? "paused" : "resumed"));
     public void loadInterstitial() => interstitialLoaded = true;
     public bool isInterstitialReady() => interstitialLoaded;
 

@@ -39,11 +39,11 @@ namespace UnityEngine
     {
         public bool mute;
         public bool isPlaying { get; private set; }
-        // What was played, for the host and tests to read: there is no sound.
+        // What was heard (played while not muted), for the host and tests to read: there is no sound.
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => played.Add(clip);
+        public void PlayOneShot(AudioClip clip) { if (!mute) played.Add(clip); }
     }
 
     public static class Social

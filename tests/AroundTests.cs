@@ -95,6 +95,10 @@ public class AroundTests
     public void InterstitialShowsAfterARoundWhenReadyElseLoadsAndNeverWithNoAds()
     {
         Launch();
+        Program.Command("pause");
+        Program.Command("resume");
+        Assert.Contains("IronSource: app paused", Log.ToString());
+        Assert.Contains("IronSource: app resumed", Log.ToString());
         StartRound();
         LoseBall();
         Assert.Contains("Percent: tracked interstitial seen", Log.ToString());
