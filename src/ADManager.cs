@@ -24,7 +24,7 @@ public class ADManager : MonoBehaviour, IStoreListener
 
         IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
 
-        IronSource.Agent.init(AndroidKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
+        IronSource.Agent.init(Application.platform == RuntimePlatform.IPhonePlayer ? IOSKey : AndroidKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
         IronSource.Agent.shouldTrackNetworkState(true);
         IronSource.Agent.validateIntegration();
         IronSource.Agent.loadInterstitial();

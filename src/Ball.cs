@@ -398,7 +398,7 @@ public class Ball : MonoBehaviour
 
     void OnBallBounce()
     {
-        myRig.velocity                      = new Vector2(UnityEngine.Random.Range(-1, 1), 1) * Enums.BallSpeed;
+        myRig.velocity                      = new Vector2(UnityEngine.Random.Range(-1, 2), 1) * Enums.BallSpeed;
         float frVelo                        = myRig.velocity.magnitude;
         frVelo                              = Mathf.Min(frVelo, Enums.BallSpeed);
         myRig.velocity                      = myRig.velocity.normalized * frVelo;

@@ -22,8 +22,8 @@ public class GameManager : MonoBehaviour
         ScreenWidth  = canvas.sizeDelta.x;
         ScreenHeight = canvas.sizeDelta.y;
         DontDestroyOnLoad(gameObject);
-        DeviceSetting();
         isAndroid = true;
+        DeviceSetting();
     }
 
     void Update()

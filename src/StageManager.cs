@@ -423,7 +423,7 @@ public class StageManager : MonoBehaviour
                 {
                     LastBallPosition = new Vector2(CurrentAttachedBall[i].myTransform.position.x, CurrentAttachedBall[i].myTransform.position.y - 0.7f);
                     DoGameOver(null);
-                    break;
+                    return;
                 }
                 CurrentAttachedBall[i].targetYOffset -= 0.7f;
             }

@@ -423,7 +423,7 @@ public class UIManager : MonoBehaviour
             SetButtons(resultButtons, false);
 
             RESULT_BOX.DOScale(Vector3.zero, time).SetEase(Ease.InBack);
-            MainBackgroundImage.DOFade(0f, time).OnComplete(delegate
+            MainBackgroundImage.DOFade(Panels[0].CurrentEnable ? 0.8f : 0f, time).OnComplete(delegate
             {
                 Panels[2].DoDeactive();
             });

@@ -162,5 +162,10 @@ public class AroundTests
         Assert.False(Input.multiTouchEnabled);
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         Assert.Equal(UnityEngine.ThreadPriority.Low, Application.backgroundLoadingPriority);
+        Assert.Equal(1080, Screen.width);
+        Screen.SetResolution(1440, 2560, true);
+        Launch();
+        Assert.Equal((720, 1280), (Screen.width, Screen.height));
+        Screen.SetResolution(1080, 1920, true);
     }
 }

@@ -18,7 +18,7 @@ public static class Play
         UnityHost.Reset();
         UnityEngine.Random.InitState(7);
         GameManager.OnStartGame = GameManager.OnGameFinished = null;
-        GameManager.GameStarted = UIManager.quitPanelIsOn = UIManager.AntiKeyDown = false;
+        GameManager.GameStarted = GameManager.isAndroid = UIManager.quitPanelIsOn = UIManager.AntiKeyDown = false;
         foreach (var f in new[] { "m_StoreController", "m_StoreExtensionProvider" })
             typeof(ADManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         System.Console.SetOut(Log = new StringWriter());

@@ -26,6 +26,9 @@ public class RoundTests
         Assert.Single(Stage.CurrentFlyingBall);
         Assert.InRange(Flying.myTransform.position.y, 3f, 5f);
         Assert.True(Flying.GetComponent<Rigidbody2D>().velocity.y > 0);
+        // a flight starts up and to the left, straight up or up and to the right
+        Assert.Equal(new[] { -1, 0, 1 }, Enumerable.Range(0, 12).Select(_ => { Flying.InitFlyingBall(); return System.Math.Sign(Flying.GetComponent<Rigidbody2D>().velocity.x); }).Distinct().OrderBy(s => s));
+        Park(Flying);
         UnityHost.Run(6f);
         Assert.False(UI.TutorialImage.gameObject.activeInHierarchy);
         Assert.True(DataManager.DidTutorial);
@@ -205,6 +208,7 @@ public class RoundTests
         UnityHost.Run(1f);
         Assert.True(UI.Panels[0].CurrentEnable);
         Assert.False(UI.Panels[2].CurrentEnable);
+        Assert.Equal(0.8f, UI.MainBackgroundImage.color.a, 2);
         Assert.Equal("0", UI.BEST_SCORE_TEXT.text);
         StartRound();
         Assert.Equal(44, Hanging.Count);

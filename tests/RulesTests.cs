@@ -140,6 +140,7 @@ public class RulesTests
         Hanging[0].targetYOffset = Enums.GameOverCheckingLine;
         UnityHost.Run(Scenes.RowIntervals[0]);
         Assert.False(GameManager.GameStarted);
+        Assert.Equal((int)DataManager.BestScore, (int)DataManager.Score);
         Assert.Equal(0f, Time.timeScale);
         UnityHost.Run(4f);
         Assert.True(UI.Panels[2].CurrentEnable);
