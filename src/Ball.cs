@@ -72,7 +72,7 @@ public class Ball : MonoBehaviour
 
     private void SetDespawn()
     {
-        if(isAdded && (int)myBallType != 0)
+        if(isAdded && myBallType != BallType.RAINBOW)
         {
             int Type = (int)myBallType;
             StageManager.Instance.FlyingBallCounts[Type]--;

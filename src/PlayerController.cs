@@ -55,12 +55,12 @@ public class PlayerController : MonoBehaviour
 
     public void SetPlayerBiggerBuff()
     {
-        CurrentBiggerTime = 3;
+        CurrentBiggerTime = Enums.BUFF_BARBIGGERTIME;
     }
 
     public void SetPlayerShootBuff()
     {
-        CurrentShootTime = 2;
+        CurrentShootTime = Enums.BUFF_SHOOTTIME;
     }
 
     void Update()

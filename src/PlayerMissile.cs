@@ -8,7 +8,7 @@ public class PlayerMissile : MonoBehaviour
 
     void Awake()
     {
-        spd = Vector3.up*20f*Time.deltaTime;
+        spd = Vector3.up*Enums.PLAYER_MISSILE_SPEED*Time.deltaTime;
     }
 
     void OnSpawned()

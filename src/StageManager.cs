@@ -89,7 +89,7 @@ public class StageManager : MonoBehaviour
                 SetDespawnBall(CurrentDropingBall[i].myTransform);
             }
         }
-        FlyingBallCounts = new int[8];
+        FlyingBallCounts = new int[MAX_BALL_COLOR_COUNT];
 
         for (int i = 0; i < FlyingBallCounts.Length; i++)
         {
@@ -228,7 +228,7 @@ public class StageManager : MonoBehaviour
         {
             if (GameManager.GameStarted)
             {
-                if (CurrentAttachedBall.Count < 20)
+                if (CurrentAttachedBall.Count < MinBallChecking)
                 {
                     SpawnAttachedBall();
                 }
@@ -293,10 +293,10 @@ public class StageManager : MonoBehaviour
     //초기 시작시 볼을 생성합니다.
     void SpawnBallsOnStart()
     {
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < MAX_X_LINE; i++)
         {
             float y = 17.1f;
-            Vector2 currentPos = new Vector2(-5.6f + 0.8f * i, y + 0.7f);
+            Vector2 currentPos = new Vector2(MAX_LEFT_X_OFFSET + XDOWN_Offset * i, y + YDOWN_Offset);
             Ball currentBallObj = EZ_PoolManager.Spawn(ballObjects[UnityEngine.Random.Range(0, ballObjects.Length)], currentPos, Quaternion.identity).GetComponent<Ball>();
             currentBallObj.InitAttached();
             currentBallObj.SetTargetYOffset(y);
@@ -308,7 +308,7 @@ public class StageManager : MonoBehaviour
         for (int i = 0; i < 14; i++)
         {
             float y = 17.8f;
-            Vector2 currentPos = new Vector2(-5.2f + 0.8f * i, y + 0.7f);
+            Vector2 currentPos = new Vector2(MAX_LEFT_X_OFFSET_ISTIGHT + XDOWN_Offset * i, y + YDOWN_Offset);
             Ball currentBallObj = EZ_PoolManager.Spawn(ballObjects[UnityEngine.Random.Range(0, ballObjects.Length)], currentPos, Quaternion.identity).GetComponent<Ball>();
             currentBallObj.InitAttached();
             currentBallObj.SetTargetYOffset(y);
@@ -318,9 +318,9 @@ public class StageManager : MonoBehaviour
         }
         ResetSpawnedLine();
 
-        for (int i = 0; i < 15; i++)
+        for (int i = 0; i < MAX_X_LINE; i++)
         {
-            Vector2 currentPos = new Vector2(-5.6f + 0.8f * i, 19.2f);
+            Vector2 currentPos = new Vector2(MAX_LEFT_X_OFFSET + XDOWN_Offset * i, 19.2f);
             Ball currentBallObj = EZ_PoolManager.Spawn(ballObjects[UnityEngine.Random.Range(0, ballObjects.Length)], currentPos, Quaternion.identity).GetComponent<Ball>();
             currentBallObj.InitAttached();
             lastedSpawnedYLine.Add(currentBallObj);
@@ -419,13 +419,13 @@ public class StageManager : MonoBehaviour
         {
             for (int i = CurrentAttachedBall.Count - 1; i >= 0; i--)
             {
-                if (CurrentAttachedBall[i].targetYOffset <= 3.2f)
+                if (CurrentAttachedBall[i].targetYOffset <= GameOverCheckingLine)
                 {
-                    LastBallPosition = new Vector2(CurrentAttachedBall[i].myTransform.position.x, CurrentAttachedBall[i].myTransform.position.y - 0.7f);
+                    LastBallPosition = new Vector2(CurrentAttachedBall[i].myTransform.position.x, CurrentAttachedBall[i].myTransform.position.y - YDOWN_Offset);
                     DoGameOver(null);
                     return;
                 }
-                CurrentAttachedBall[i].targetYOffset -= 0.7f;
+                CurrentAttachedBall[i].targetYOffset -= YDOWN_Offset;
             }
         }
 
@@ -433,7 +433,7 @@ public class StageManager : MonoBehaviour
         {
             for (int i = 0; i < 14; i++)
             {
-                Vector2 currentPos = new Vector2(-5.2f + 0.8f * i, 19.2f);
+                Vector2 currentPos = new Vector2(MAX_LEFT_X_OFFSET_ISTIGHT + XDOWN_Offset * i, 19.2f);
                 Ball currentBallObj = EZ_PoolManager.Spawn(returnBallObjectByPercentage(), currentPos, Quaternion.identity).GetComponent<Ball>();
                 currentBallObj.InitAttached();
                 lastedSpawnedYLine.Add(currentBallObj);
@@ -443,9 +443,9 @@ public class StageManager : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 15; i++)
+            for (int i = 0; i < MAX_X_LINE; i++)
             {
-                Vector2 currentPos = new Vector2(-5.6f + 0.8f * i, 19.2f);
+                Vector2 currentPos = new Vector2(MAX_LEFT_X_OFFSET + XDOWN_Offset * i, 19.2f);
                 Ball currentBallObj = EZ_PoolManager.Spawn(returnBallObjectByPercentage(), currentPos, Quaternion.identity).GetComponent<Ball>();
                 currentBallObj.InitAttached();
                 lastedSpawnedYLine.Add(currentBallObj);

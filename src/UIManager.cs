@@ -376,7 +376,7 @@ public class UIManager : MonoBehaviour
         else 
         {
             INGAME_BUFF_GROW_PROGRESS_TEXT.text = string.Format("{0}", t.ToString("N1"));
-            INGAME_BUFF_GROW_PROGRESS.fillAmount = t / 3;
+            INGAME_BUFF_GROW_PROGRESS.fillAmount = t / Enums.BUFF_BARBIGGERTIME;
         }
     }
     public void DoMoveBuffShoot( bool tru, float t )
@@ -392,7 +392,7 @@ public class UIManager : MonoBehaviour
         else 
         {
             INGAME_BUFF_SHOOT_PROGRESS_TEXT.text = string.Format("{0}", t.ToString("N1"));
-            INGAME_BUFF_SHOOT_PROGRESS.fillAmount = t / 2;
+            INGAME_BUFF_SHOOT_PROGRESS.fillAmount = t / Enums.BUFF_SHOOTTIME;
         }
     }
 
