@@ -74,8 +74,7 @@ public class Ball : MonoBehaviour
     {
         if(isAdded && myBallType != BallType.RAINBOW)
         {
-            int Type = (int)myBallType;
-            StageManager.Instance.FlyingBallCounts[Type]--;
+            StageManager.Instance.FlyingBallCounts[(int)myBallType]--;
         }
 
         if (myTrailRenderer != null)

@@ -157,7 +157,7 @@ public class StageManager : MonoBehaviour
         StopCoroutine("CountTimeCoroutine");
         SoundManager.Instance.OnGameFinishedRinging();
 
-        UIManager.Instance.WatchObject.DOPunchScale(Vector3.one, 1.0f, 10, 1.0f).SetUpdate(true); ;
+        UIManager.Instance.WatchObject.DOPunchScale(Vector3.one, 1.0f, 10, 1.0f).SetUpdate(true);
         UIManager.Instance.WatchObject.DOPunchRotation(Vector3.one, 1.0f, 10, 1.0f).SetUpdate(true).OnComplete(() =>
         {
             Time.timeScale = 1;

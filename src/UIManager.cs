@@ -59,7 +59,7 @@ public class UIManager : MonoBehaviour
     private Vector2 buffGrowMovedPos = new Vector2(25f, 400f);
     private Vector2 buffShootMovedPos = new Vector2(25f, 200f);
 
-    private Vector2 temp = new Vector2(0.8f, 0.8f);
+    private Vector2 levelBallScale = new Vector2(0.8f, 0.8f);
 
     public static bool AntiKeyDown;                        // 키입력 방어
     public static bool quitPanelIsOn;                      // 종료팝업 켜졌는지
@@ -452,7 +452,7 @@ public class UIManager : MonoBehaviour
 
         if( tru )
         {
-            CreditPanelBox.localScale = (Vector2)new Vector2(0.8f, 0.8f);
+            CreditPanelBox.localScale = new Vector2(0.8f, 0.8f);
             CreditPanelBox.DOScale( Vector2.one, 0.5f ).SetEase(Ease.OutBack);
         }
 
@@ -500,7 +500,7 @@ public class UIManager : MonoBehaviour
         if( ballCount > 2 )
         {
             LevelBallImages[ballCount-1].rectTransform.localScale = Vector3.one*1.3f;
-            LevelBallImages[ballCount-1].rectTransform.DOScale(temp, 0.5f).SetEase(Ease.OutBack);
+            LevelBallImages[ballCount-1].rectTransform.DOScale(levelBallScale, 0.5f).SetEase(Ease.OutBack);
         }
     }
 
